@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace BatteryArraySimulator.ViewModel
 {

@@ -24,18 +24,24 @@ namespace BatteryArraySimulator.ViewModel
         public const String MaxDischargeCurrentPropertyName = "MaxDischargeCurrent";
         public const String IsWarrantyVoidedPropertyName = "IsWarrantyVoided";
         public const String WarrantyVoidedPropertyName = "WarrantyVoided";
+        public const String DeliveryYearPropertyName = "DeliveryYear";
+        public const String DeliveryMonthPropertyName = "DeliveryMonth";
+        public const String DeliveryDayPropertyName = "DeliveryDay";
 
         /// <summary>
         /// Unsigned, so the tracker value can never be negative.
         /// </summary>
         private UInt32 warrantyTrackerValue;
-        private double maxCellVoltage;
-        private double minCellVoltage;
-        private double maxCellTemp;
-        private double minCellTemp;
-        private double maxChargeCurrent;
-        private double maxDischargeCurrent;
-        private Boolean isWarrantyVoided;
+        private ushort? maxCellVoltage;
+        private ushort? minCellVoltage;
+        private short? maxCellTemp;
+        private short? minCellTemp;
+        private ushort? maxChargeCurrent;
+        private ushort? maxDischargeCurrent;
+        private bool? isWarrantyVoided;
+        private byte? deliveryYear;
+        private byte? deliveryMonth;
+        private byte? deliveryDay;
         private int warrantyVoid;
 
         public UInt32 WarrantyTrackerValue
@@ -49,80 +55,77 @@ namespace BatteryArraySimulator.ViewModel
             }
         }
 
-        public double MaxCellVoltage
+        public ushort? MaxCellVoltage
         {
             get { return maxCellVoltage; }
             set
             {
-                // Changes smaller than 0.00001 are ignored, so setting 3.650001 over 3.65 raises
-                // no notification and keeps the old value.
-                if (Math.Abs(maxCellVoltage - value) < 1e-05) { return; }
+                if (maxCellVoltage == value) { return; }
                 maxCellVoltage = value;
                 RaisePropertyChanged(MaxCellVoltagePropertyName);
             }
         }
 
-        public double MinCellVoltage
+        public ushort? MinCellVoltage
         {
             get { return minCellVoltage; }
             set
             {
-                if (Math.Abs(minCellVoltage - value) < 1e-05) { return; }
+                if (minCellVoltage == value) { return; }
                 minCellVoltage = value;
                 RaisePropertyChanged(MinCellVoltagePropertyName);
             }
         }
 
-        public double MaxCellTemp
+        public short? MaxCellTemp
         {
             get { return maxCellTemp; }
             set
             {
-                if (Math.Abs(maxCellTemp - value) < 1e-05) { return; }
+                if (maxCellTemp == value) { return; }
                 maxCellTemp = value;
                 RaisePropertyChanged(MaxCellTempPropertyName);
             }
         }
 
-        public double MinCellTemp
+        public short? MinCellTemp
         {
             get { return minCellTemp; }
             set
             {
-                if (Math.Abs(minCellTemp - value) < 1e-05) { return; }
+                if (minCellTemp == value) { return; }
                 minCellTemp = value;
                 RaisePropertyChanged(MinCellTempPropertyName);
             }
         }
 
-        public double MaxChargeCurrent
+        public ushort? MaxChargeCurrent
         {
             get { return maxChargeCurrent; }
             set
             {
-                if (Math.Abs(maxChargeCurrent - value) < 1e-05) { return; }
+                if (maxChargeCurrent == value) { return; }
                 maxChargeCurrent = value;
                 RaisePropertyChanged(MaxChargeCurrentPropertyName);
             }
         }
 
-        public double MaxDischargeCurrent
+        public ushort? MaxDischargeCurrent
         {
             get { return maxDischargeCurrent; }
             set
             {
-                if (Math.Abs(maxDischargeCurrent - value) < 1e-05) { return; }
+                if (maxDischargeCurrent == value) { return; }
                 maxDischargeCurrent = value;
                 RaisePropertyChanged(MaxDischargeCurrentPropertyName);
             }
         }
 
-        public Boolean IsWarrantyVoided
+        public bool? IsWarrantyVoided
         {
             get { return isWarrantyVoided; }
             set
             {
-                // Exact comparison is fine here because a Boolean has only two values.
                 if (isWarrantyVoided == value) { return; }
                 isWarrantyVoided = value;
                 RaisePropertyChanged(IsWarrantyVoidedPropertyName);
@@ -143,6 +146,39 @@ namespace BatteryArraySimulator.ViewModel
                 if (warrantyVoid == value) { return; }
                 warrantyVoid = value;
                 RaisePropertyChanged(WarrantyVoidedPropertyName);
+            }
+        }
+
+        public byte? DeliveryYear
+        {
+            get { return deliveryYear; }
+            set
+            {
+                if (deliveryYear == value) { return; }
+                deliveryYear = value;
+                RaisePropertyChanged(DeliveryYearPropertyName);
+            }
+        }
+
+        public byte? DeliveryMonth
+        {
+            get { return deliveryMonth; }
+            set
+            {
+                if (deliveryMonth == value) { return; }
+                deliveryMonth = value;
+                RaisePropertyChanged(DeliveryMonthPropertyName);
+            }
+        }
+
+        public byte? DeliveryDay
+        {
+            get { return deliveryDay; }
+            set
+            {
+                if (deliveryDay == value) { return; }
+                deliveryDay = value;
+                RaisePropertyChanged(DeliveryDayPropertyName);
             }
         }
     }

@@ -1,0 +1,3 @@
+-- Tables of Configuration\CellValues.mdb, the template of the cell value record files.
+CREATE TABLE Voltage ([TimeStamp] TEXT(30), StrNum TEXT(10), BpNum TEXT(10), Cell1 TEXT(10), Cell2 TEXT(10), Cell3 TEXT(10), Cell4 TEXT(10), Cell5 TEXT(10), Cell6 TEXT(10), Cell7 TEXT(10), Cell8 TEXT(10), Cell9 TEXT(10), Cell10 TEXT(10), Cell11 TEXT(10), Cell12 TEXT(10));
+CREATE TABLE Temperature ([TimeStamp] TEXT(30), StrNum TEXT(10), BpNum TEXT(10), Cell1 TEXT(10), Cell2 TEXT(10), Cell3 TEXT(10), Cell4 TEXT(10), Cell5 TEXT(10), Cell6 TEXT(10), Cell7 TEXT(10), Cell8 TEXT(10), Cell9 TEXT(10), Cell10 TEXT(10), Cell11 TEXT(10), Cell12 TEXT(10));
