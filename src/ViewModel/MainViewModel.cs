@@ -494,10 +494,10 @@ namespace BatteryArraySimulator.ViewModel
                                      };
                 canMessage.Data[0] = 1;
                 canMessage.Data[1] = 1;
-                for (int i = 0; i < batteryArrayVm.StringList.Count; i++)
+                for (int i = 0; (i < batteryArrayVm.StringList.Count) && (i + 2 < canMessage.Data.Length); i++)
                 {
                     // Each string's power-control index goes in byte i+2. The frame has 8 bytes,
-                    // so at most six strings fit before the index runs past Data.
+                    // so only the first six strings fit; the others are left out.
                     canMessage.Data[i+2] = (byte)batteryArrayVm.StringList[i].StringPowerControlSelectedIndex;
                 }
                 AddMessageToSendList(canMessage);
@@ -859,11 +859,11 @@ namespace BatteryArraySimulator.ViewModel
             }
         }
 
-        private void ReadMessageCan1()
+        private void ReadMessageCan1(bool isAdvCan = false)
         {
             CanObj canObj = new CanObj();
 
-            if (UsbCanVm.ReceiveMessage(0, ref canObj))
+            if (isAdvCan ? AdvCanVm.Channel1.ReceiveMessage(ref canObj) : UsbCanVm.ReceiveMessage(0, ref canObj))
             {
                 Message? message = MessageInterpreter.GetInterpretedMessage(canObj);
                 if (!message.HasValue) return;
@@ -957,7 +957,7 @@ namespace BatteryArraySimulator.ViewModel
 
         private void ReadMessageAdvCan1()
         {
-            
+            ReadMessageCan1(true);
         }
 
         private void ReadMessageCan2()
@@ -1274,7 +1274,7 @@ namespace BatteryArraySimulator.ViewModel
                             GenerateData4CloseContactorPermissionMessage(msg);
                             break;
                         case "Heartbeat":
-                            GenerateHeartbeatMessage(msg);
+                            GenerateHeartbeatMessage(ref msg);
                             break;
                         default:
                             return;
@@ -2091,7 +2091,7 @@ namespace BatteryArraySimulator.ViewModel
             canMessage.Data[1] = globalSettingVm.PermittedStringId;
         }
 
-        private void GenerateHeartbeatMessage(Message canMessage)
+        private void GenerateHeartbeatMessage(ref Message canMessage)
         {
             // StringId 0 makes the heartbeat an array-wide frame.
             canMessage.Data[0] = 0x00;
