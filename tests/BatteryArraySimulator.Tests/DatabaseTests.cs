@@ -1,0 +1,114 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using DatabaseProcess;
+using ViewModel;
+using Xunit;
+
+namespace BatteryArraySimulator.Tests
+{
+    public class DatabaseTests
+    {
+        private const string Provider = "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=";
+        private static readonly string ConfigurationFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Configuration") + @"\";
+        private static readonly string HistorySegmentsFile = ConfigurationFolder + "HistorySegments.mdb";
+
+        /// <summary>
+        /// A fresh copy of a template, as CreateNewDbFile makes it.
+        /// </summary>
+        private static string CopyTemplate(string template, string table)
+        {
+            string templateFile = ConfigurationFolder + template + ".mdb";
+            new HistoryDatabase { ConnectionString = Provider + templateFile }.Query("SELECT * FROM " + table);
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mdb");
+            File.Copy(templateFile, file, true);
+            return file;
+        }
+
+        private static DataTable ReadAll(string file, string table)
+        {
+            return new HistoryDatabase { ConnectionString = Provider + file }.Query("SELECT * FROM " + table);
+        }
+
+        [Fact]
+        public void ArrayDatabaseWritesTheSavedMessageRowIntoACopyOfTheTemplate()
+        {
+            string file = CopyTemplate("RecordTemplate", "Message");
+            var db = new ArrayDatabase { ConnectionString = Provider + file };
+
+            Assert.True(db.Insert("INSERT INTO Message ([TimeStamp], MsgGroup, MsgId, DevId, Data, StringId, Sender) VALUES " +
+                                  "('14.12.2026 10:00:00', '4', '51', '00', '01 0''2', '2',  'Pcs')"));
+            db.DisonnectDb();
+
+            DataRow row = ReadAll(file, "Message").Rows.Cast<DataRow>().Single();
+            Assert.Equal("14.12.2026 10:00:00", row["TimeStamp"]);
+            Assert.Equal("51", row["MsgId"]);
+            Assert.Equal("01 0'2", row["Data"]);
+            Assert.Equal("Pcs", row["Sender"]);
+        }
+
+        [Fact]
+        public void InsertGoesToTheNewFileOnceTheConnectionIsDropped()
+        {
+            string first = CopyTemplate("HlaValues", "StringVoltageHla");
+            string second = CopyTemplate("HlaValues", "StringVoltageHla");
+            const string Sql = "INSERT INTO StringVoltageHla ([TimeStamp], StrNum, High, Average, Low) VALUES ('t', '1', '3.650', '3.600', '3.550')";
+            var db = new ArrayDatabase { ConnectionString = Provider + first };
+            Assert.True(db.Insert(Sql));
+
+            db.DisonnectDb();
+            db.OleDbConn = null;
+            db.ConnectionString = Provider;
+            db.ConnectionString += second;
+            Assert.True(db.Insert(Sql));
+            Assert.True(db.Insert(Sql));
+            Assert.False(db.Insert("INSERT INTO Voltage (StrNum) VALUES ('1')"));
+            db.DisonnectDb();
+
+            Assert.Equal(1, ReadAll(first, "StringVoltageHla").Rows.Count);
+            Assert.Equal(2, ReadAll(second, "StringVoltageHla").Rows.Count);
+        }
+
+        [Fact]
+        public void HistoryDatabaseQueryReturnsTheSegmentsInIdOrder()
+        {
+            var historyDb = new HistoryDatabase { ConnectionString = Provider + HistorySegmentsFile };
+
+            DataTable table = historyDb.Query("SELECT * FROM Power ORDER BY ID ASC");
+
+            Assert.Equal(Enumerable.Range(1, 6), table.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["ID"])));
+            Assert.Equal("0 ~ 10 kW", table.Rows[0]["Segment"]);
+        }
+
+        [Fact]
+        public void UpdateHistoryDataGivesEachSegmentItsCount()
+        {
+            var historyDb = new HistoryDatabase { ConnectionString = Provider + HistorySegmentsFile };
+            var pack = new BatteryPackViewModel(0);
+            pack.UpdateHistoryIndexValue();
+            Assert.Equal(0, pack.HistoryMsgAmount);
+            Assert.Empty(pack.HistoryBytes);
+
+            pack.InitCurrentHistorySegments(historyDb.Query("SELECT * FROM CurrentX ORDER BY ID ASC"));
+            pack.InitPowerHistorySegments(historyDb.Query("SELECT * FROM Power ORDER BY ID ASC"));
+            pack.InitTemperatureHistorySegments(historyDb.Query("SELECT * FROM Temperature ORDER BY ID ASC"));
+            pack.InitVoltageHistorySegments(historyDb.Query("SELECT * FROM Voltage ORDER BY ID ASC"));
+            pack.UpdateHistoryIndexValue();
+            var segments = pack.CurrentHistory.Concat(pack.PowerHistory).Concat(pack.TemperatureHistory)
+                               .Concat(pack.VoltageHistory).ToList();
+            for (int k = 0; k < segments.Count; k++)
+            {
+                pack.HistoryBytes[k * 4] = (byte)(k + 1);
+                pack.HistoryBytes[k * 4 + 3] = (byte)k;
+            }
+            pack.UpdateHistoryData();
+
+            Assert.Equal(28, segments.Count);
+            Assert.Equal((28 * 4 + 5) / 6, pack.HistoryMsgAmount);
+            Assert.Equal(pack.HistoryMsgAmount, pack.IsHistoryDataReceived.Length);
+            Assert.Equal(pack.HistoryMsgAmount * 6, pack.HistoryBytes.Length);
+            Assert.Equal(Enumerable.Range(0, 28).Select(k => (uint)(((k + 1) << 24) | k)), segments.Select(s => s.Count));
+        }
+    }
+}
