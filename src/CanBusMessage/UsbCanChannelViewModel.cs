@@ -1,19 +1,12 @@
-using System.Collections.Generic;
-using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
-
 namespace CanBusMessage
 {
     /// <summary>
     /// One channel of the USBCAN adapter: its baud rate, its state, its counters and the frames
     /// waiting to be sent on it.
     /// </summary>
-    public class UsbCanChannelViewModel : ViewModelBase
+    public class UsbCanChannelViewModel : CanChannelViewModel<CanObj>
     {
         public const string BaudrateIndexPropertyName = "BaudrateIndex";
-        public const string ReceivedCounterPropertyName = "ReceivedCounter";
-        public const string SentCounterPropertyName = "SentCounter";
-        public const string ChannelStatusPropertyName = "ChannelStatus";
 
         private static readonly string[] baudrateList =
             { "10kbps", "20kbps", "50kbps", "100kbps", "125kbps", "200kbps", "250kbps", "500kbps", "800kbps", "1000kbps" };
@@ -30,16 +23,11 @@ namespace CanBusMessage
         private readonly UsbCanViewModel device;
         private readonly uint channelIndex;
         private int baudrateIndex;
-        private int receivedCounter;
-        private int sentCounter;
-        private bool channelStatus;
-        private RelayCommand openCloseCommand;
 
         public UsbCanChannelViewModel(UsbCanViewModel device, uint channelIndex)
         {
             this.device = device;
             this.channelIndex = channelIndex;
-            SendMessageList = new List<CanObj>();
         }
 
         public string[] BaudrateList
@@ -61,66 +49,8 @@ namespace CanBusMessage
             }
         }
 
-        public int ReceivedCounter
+        protected override void Open()
         {
-            get { return receivedCounter; }
-            set
-            {
-                if (receivedCounter == value) { return; }
-                receivedCounter = value;
-                RaisePropertyChanged(ReceivedCounterPropertyName);
-            }
-        }
-
-        public int SentCounter
-        {
-            get { return sentCounter; }
-            set
-            {
-                if (sentCounter == value) { return; }
-                sentCounter = value;
-                RaisePropertyChanged(SentCounterPropertyName);
-            }
-        }
-
-        /// <summary>
-        /// True while the channel is open.
-        /// </summary>
-        public bool ChannelStatus
-        {
-            get { return channelStatus; }
-            private set
-            {
-                if (channelStatus == value) { return; }
-                channelStatus = value;
-                RaisePropertyChanged(ChannelStatusPropertyName);
-            }
-        }
-
-        public List<CanObj> SendMessageList { get; private set; }
-
-        /// <summary>
-        /// Opens a closed channel and closes an open one.
-        /// </summary>
-        public RelayCommand OpenCloseCommand
-        {
-            get
-            {
-                return openCloseCommand
-                    ?? (openCloseCommand = new RelayCommand(ExecuteOpenCloseCommand));
-            }
-        }
-
-        private void ExecuteOpenCloseCommand()
-        {
-            if (ChannelStatus)
-            {
-                ControlCan.VCI_ResetCAN(ControlCan.DeviceType, ControlCan.DeviceIndex, channelIndex);
-                ChannelStatus = false;
-                device.CloseDevice(this);
-                return;
-            }
-
             if (!device.OpenDevice(this))
             {
                 return;
@@ -144,6 +74,13 @@ namespace CanBusMessage
             {
                 device.CloseDevice(this);
             }
+        }
+
+        protected override void Close()
+        {
+            ControlCan.VCI_ResetCAN(ControlCan.DeviceType, ControlCan.DeviceIndex, channelIndex);
+            ChannelStatus = false;
+            device.CloseDevice(this);
         }
     }
 }

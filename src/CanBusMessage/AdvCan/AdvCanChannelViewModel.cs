@@ -1,98 +1,35 @@
 using System;
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
 
 namespace CanBusMessage.AdvCan
 {
     /// <summary>
     /// One port of the AdvCAN card, opened through its driver as \\.\can1 or \\.\can2.
     /// </summary>
-    public class AdvCanChannelViewModel : ViewModelBase
+    public class AdvCanChannelViewModel : CanChannelViewModel<CanmsgT>
     {
-        public const string ReceivedCounterPropertyName = "ReceivedCounter";
-        public const string SentCounterPropertyName = "SentCounter";
-        public const string ChannelStatusPropertyName = "ChannelStatus";
-
         private static readonly uint frameSize = (uint)Marshal.SizeOf(typeof(CanmsgT));
 
         private readonly string portName;
         private IntPtr handle = AdvCanDriver.InvalidHandleValue;
-        private int receivedCounter;
-        private int sentCounter;
-        private bool channelStatus;
-        private RelayCommand openCloseCommand;
 
         public AdvCanChannelViewModel(string portName)
         {
             this.portName = portName;
-            SendMessageList = new List<CanmsgT>();
         }
 
-        public int ReceivedCounter
+        protected override void Open()
         {
-            get { return receivedCounter; }
-            set
-            {
-                if (receivedCounter == value) { return; }
-                receivedCounter = value;
-                RaisePropertyChanged(ReceivedCounterPropertyName);
-            }
-        }
-
-        public int SentCounter
-        {
-            get { return sentCounter; }
-            set
-            {
-                if (sentCounter == value) { return; }
-                sentCounter = value;
-                RaisePropertyChanged(SentCounterPropertyName);
-            }
-        }
-
-        /// <summary>
-        /// True while the port is open.
-        /// </summary>
-        public bool ChannelStatus
-        {
-            get { return channelStatus; }
-            private set
-            {
-                if (channelStatus == value) { return; }
-                channelStatus = value;
-                RaisePropertyChanged(ChannelStatusPropertyName);
-            }
-        }
-
-        public List<CanmsgT> SendMessageList { get; private set; }
-
-        /// <summary>
-        /// Opens a closed port and closes an open one.
-        /// </summary>
-        public RelayCommand OpenCloseCommand
-        {
-            get
-            {
-                return openCloseCommand
-                    ?? (openCloseCommand = new RelayCommand(ExecuteOpenCloseCommand));
-            }
-        }
-
-        private void ExecuteOpenCloseCommand()
-        {
-            if (ChannelStatus)
-            {
-                AdvCanDriver.CloseHandle(handle);
-                handle = AdvCanDriver.InvalidHandleValue;
-                ChannelStatus = false;
-                return;
-            }
-
             handle = AdvCanDriver.CreateFile(@"\\.\" + portName, AdvCanDriver.GenericRead | AdvCanDriver.GenericWrite, 0,
                                              IntPtr.Zero, AdvCanDriver.OpenExisting, 0, IntPtr.Zero);
             ChannelStatus = handle != AdvCanDriver.InvalidHandleValue;
+        }
+
+        protected override void Close()
+        {
+            AdvCanDriver.CloseHandle(handle);
+            handle = AdvCanDriver.InvalidHandleValue;
+            ChannelStatus = false;
         }
 
         /// <summary>
