@@ -3,9 +3,10 @@ using System.Runtime.InteropServices;
 namespace CanBusMessage.AdvCan
 {
     /// <summary>
-    /// One CAN frame as the AdvCAN card's driver reads and writes it.
+    /// One CAN frame as the AdvCAN card's driver reads and writes it (its canmsg_t: 22 bytes,
+    /// packed, no time stamp).
     /// </summary>
-    [StructLayout(LayoutKind.Sequential)]
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct CanmsgT
     {
         public const int FlagRemote = 0x01;
@@ -14,8 +15,6 @@ namespace CanBusMessage.AdvCan
         public int Flags;
         public int Cob;
         public uint ID;
-        public int TimeStampSeconds;
-        public int TimeStampMicroseconds;
         public short DataLen;
 
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
