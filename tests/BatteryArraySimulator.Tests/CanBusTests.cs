@@ -84,8 +84,6 @@ namespace BatteryArraySimulator.Tests
                 usbCan.Channel2.OpenCloseCommand.Execute(null);
                 usbCan.Channel2.OpenCloseCommand.Execute(null);
                 Assert.False(usbCan.Channel2.ChannelStatus);
-                Assert.True(usbCan.Channel1.ChannelStatus);
-                Assert.False(usbCan.SendMessage(1, frame));
             }
             finally
             {

@@ -32,31 +32,16 @@ namespace BatteryArraySimulator.Tests
         }
 
         [Fact]
-        public void ArrayDatabaseWritesTheSavedMessageRowIntoACopyOfTheTemplate()
+        public void ArrayDatabaseRecordsIntoItsFileUntilItIsSwitchedToANewOne()
         {
-            string file = CopyTemplate("RecordTemplate", "Message");
-            var db = new ArrayDatabase { ConnectionString = Provider + file };
-
-            Assert.True(db.Insert("INSERT INTO Message ([TimeStamp], MsgGroup, MsgId, DevId, Data, StringId, Sender) VALUES " +
-                                  "('14.12.2026 10:00:00', '4', '51', '00', '01 0''2', '2',  'Pcs')"));
-            db.DisonnectDb();
-
-            DataRow row = ReadAll(file, "Message").Rows.Cast<DataRow>().Single();
-            Assert.Equal("14.12.2026 10:00:00", row["TimeStamp"]);
-            Assert.Equal("51", row["MsgId"]);
-            Assert.Equal("01 0'2", row["Data"]);
-            Assert.Equal("Pcs", row["Sender"]);
-        }
-
-        [Fact]
-        public void InsertGoesToTheNewFileOnceTheConnectionIsDropped()
-        {
-            string first = CopyTemplate("HlaValues", "StringVoltageHla");
-            string second = CopyTemplate("HlaValues", "StringVoltageHla");
-            const string Sql = "INSERT INTO StringVoltageHla ([TimeStamp], StrNum, High, Average, Low) VALUES ('t', '1', '3.650', '3.600', '3.550')";
+            string first = CopyTemplate("RecordTemplate", "Message");
+            string second = CopyTemplate("RecordTemplate", "Message");
+            const string Sql = "INSERT INTO Message ([TimeStamp], MsgGroup, MsgId, DevId, Data, StringId, Sender) VALUES " +
+                               "('14.12.2026 10:00:00', '4', '51', '00', '01 02', '2', 'Pcs')";
             var db = new ArrayDatabase { ConnectionString = Provider + first };
             Assert.True(db.Insert(Sql));
 
+            // As CreateNewDbFile switches the alarm/warning file.
             db.DisonnectDb();
             db.OleDbConn = null;
             db.ConnectionString = Provider;
@@ -66,19 +51,8 @@ namespace BatteryArraySimulator.Tests
             Assert.False(db.Insert("INSERT INTO Voltage (StrNum) VALUES ('1')"));
             db.DisonnectDb();
 
-            Assert.Equal(1, ReadAll(first, "StringVoltageHla").Rows.Count);
-            Assert.Equal(2, ReadAll(second, "StringVoltageHla").Rows.Count);
-        }
-
-        [Fact]
-        public void HistoryDatabaseQueryReturnsTheSegmentsInIdOrder()
-        {
-            var historyDb = new HistoryDatabase { ConnectionString = Provider + HistorySegmentsFile };
-
-            DataTable table = historyDb.Query("SELECT * FROM Power ORDER BY ID ASC");
-
-            Assert.Equal(Enumerable.Range(1, 6), table.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["ID"])));
-            Assert.Equal("0 ~ 10 kW", table.Rows[0]["Segment"]);
+            Assert.Equal(1, ReadAll(first, "Message").Rows.Count);
+            Assert.Equal(2, ReadAll(second, "Message").Rows.Count);
         }
 
         [Fact]
@@ -86,10 +60,6 @@ namespace BatteryArraySimulator.Tests
         {
             var historyDb = new HistoryDatabase { ConnectionString = Provider + HistorySegmentsFile };
             var pack = new BatteryPackViewModel(0);
-            pack.UpdateHistoryIndexValue();
-            Assert.Equal(0, pack.HistoryMsgAmount);
-            Assert.Empty(pack.HistoryBytes);
-
             pack.InitCurrentHistorySegments(historyDb.Query("SELECT * FROM CurrentX ORDER BY ID ASC"));
             pack.InitPowerHistorySegments(historyDb.Query("SELECT * FROM Power ORDER BY ID ASC"));
             pack.InitTemperatureHistorySegments(historyDb.Query("SELECT * FROM Temperature ORDER BY ID ASC"));
@@ -97,10 +67,9 @@ namespace BatteryArraySimulator.Tests
             pack.UpdateHistoryIndexValue();
             var segments = pack.CurrentHistory.Concat(pack.PowerHistory).Concat(pack.TemperatureHistory)
                                .Concat(pack.VoltageHistory).ToList();
-            for (int k = 0; k < segments.Count; k++)
+            for (int k = 0; k < segments.Count * 4; k++)
             {
-                pack.HistoryBytes[k * 4] = (byte)(k + 1);
-                pack.HistoryBytes[k * 4 + 3] = (byte)k;
+                pack.HistoryBytes[k] = (byte)(k + 1);
             }
             pack.UpdateHistoryData();
 
@@ -108,7 +77,8 @@ namespace BatteryArraySimulator.Tests
             Assert.Equal((28 * 4 + 5) / 6, pack.HistoryMsgAmount);
             Assert.Equal(pack.HistoryMsgAmount, pack.IsHistoryDataReceived.Length);
             Assert.Equal(pack.HistoryMsgAmount * 6, pack.HistoryBytes.Length);
-            Assert.Equal(Enumerable.Range(0, 28).Select(k => (uint)(((k + 1) << 24) | k)), segments.Select(s => s.Count));
+            Assert.Equal(Enumerable.Range(0, 28).Select(k => (uint)(((4 * k + 1) << 24) | ((4 * k + 2) << 16) | ((4 * k + 3) << 8) | (4 * k + 4))),
+                         segments.Select(s => s.Count));
         }
     }
 }

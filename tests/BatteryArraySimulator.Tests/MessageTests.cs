@@ -125,7 +125,7 @@ namespace BatteryArraySimulator.Tests
         }
 
         [Fact]
-        public void AlarmFrameSetsAndClearsItsPacksFlag()
+        public void AlarmFramesSetAndClearTheirPacksFlagUpToPack22AndDataFramesAreNoAlarm()
         {
             var stringAwe = new StringAweViewModel();
 
@@ -135,27 +135,12 @@ namespace BatteryArraySimulator.Tests
             Assert.Equal(new[] { 2 }, Enumerable.Range(0, 22).Where(i => row.IsAlarmSetList[i].IsAlarmSet));
 
             stringAwe.ProcessAwes(AlarmFrame(3, false));
-            Assert.Same(row, stringAwe.AlarmList.Single());
-            Assert.False(row.IsAlarmSetList[2].IsAlarmSet);
-        }
-
-        [Fact]
-        public void AlarmFrameForPack22ReachesTheLastFlagAndLaterPacksNone()
-        {
-            var stringAwe = new StringAweViewModel();
-
             stringAwe.ProcessAwes(AlarmFrame(22, true));
             stringAwe.ProcessAwes(AlarmFrame(23, true));
+            Assert.Same(row, stringAwe.AlarmList.Single());
+            Assert.Equal(new[] { 21 }, Enumerable.Range(0, 22).Where(i => row.IsAlarmSetList[i].IsAlarmSet));
 
-            Assert.Equal(new[] { 21 },
-                         Enumerable.Range(0, 22).Where(i => stringAwe.AlarmList.Single().IsAlarmSetList[i].IsAlarmSet));
-        }
-
-        [Fact]
-        public void DataFrameIsNoAlarm()
-        {
             Message message = NewMessage(4, (byte)AlarmWarningMessageGroup.OverTemperature, 3);
-
             Assert.Null(MessageInterpreter.GetStringAlarmMessage(MessageInterpreter.GetRawMessage(message)));
         }
     }
