@@ -21,9 +21,18 @@ namespace BatteryArraySimulator.Service
             // so starting the program from another directory changes which file is read.
             string filePath = Path.Combine(Environment.CurrentDirectory, @"Configuration\ArrayMessages.xml");
 
-            // A missing or malformed file throws from XDocument.Load here, so the callback is
-            // never called and its error argument is never used.
-            ObservableCollection<ArrayMessageViewModel> itemList = configDataService.GetString2ArrayMessageListViewModel(filePath);
+            // A missing or malformed file throws from XDocument.Load here; the failure goes to the
+            // callback's error argument.
+            ObservableCollection<ArrayMessageViewModel> itemList;
+            try
+            {
+                itemList = configDataService.GetString2ArrayMessageListViewModel(filePath);
+            }
+            catch (Exception e)
+            {
+                callback(null, e);
+                return;
+            }
 
             callback(itemList, null);
         }
@@ -33,7 +42,16 @@ namespace BatteryArraySimulator.Service
             IConfigDataService configDataService = new XmlConfigDataService();
             string filePath = Path.Combine(Environment.CurrentDirectory, @"Configuration\ArrayMessages.xml");
 
-            ObservableCollection<Message> itemList = configDataService.GetAutoSendMessageList(filePath);
+            ObservableCollection<Message> itemList;
+            try
+            {
+                itemList = configDataService.GetAutoSendMessageList(filePath);
+            }
+            catch (Exception e)
+            {
+                callback(null, e);
+                return;
+            }
 
             callback(itemList, null);
         }

@@ -463,10 +463,10 @@ namespace BatteryArraySimulator.ViewModel
         public const string HighDischargeRateAlarmEnterPropertyName = "HighDischargeRateAlarmEnter";
 
         /// <summary>
-        /// The discharge pair is negative, and here the exit value (-32000) is further from zero
-        /// than the enter value (-30000), the reverse of the charge pair's ordering.
+        /// The discharge pair is negative: the exit value (-30000) lies nearer zero than the enter
+        /// value (-32000), as the charge pair's exit lies below its enter.
         /// </summary>
-        private short highDischargeRateAlarmEnter = -30000;
+        private short highDischargeRateAlarmEnter = -32000;
 
         /// <summary>
         /// Sets and gets the HighDischargeRateAlarmEnter property.
@@ -496,10 +496,7 @@ namespace BatteryArraySimulator.ViewModel
         /// </summary>
         public const string HighDischargeRateAlarmExitPropertyName = "HighDischargeRateAlarmExit";
 
-        /// <summary>
-        /// A short ranges from -32768 to 32767, so -32000 lies near the lower limit.
-        /// </summary>
-        private short highDischargeRateAlarmExit = -32000;
+        private short highDischargeRateAlarmExit = -30000;
 
         /// <summary>
         /// Sets and gets the HighDischargeRateAlarmExit property.

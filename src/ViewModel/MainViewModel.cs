@@ -100,6 +100,7 @@ namespace BatteryArraySimulator.ViewModel
             {
                 if (error != null)
                 {
+                    MessageBox.Show("Failed to load Configuration\\ArrayMessages.xml! " + error.Message, "Error:", MessageBoxButton.OK, MessageBoxImage.Hand);
                 }
                 else
                     ArrayMessageList = item;
@@ -108,6 +109,8 @@ namespace BatteryArraySimulator.ViewModel
             {
                 if (error != null)
                 {
+                    // The same file failed above and is reported there; no queries are sent.
+                    AutoSendMessageList = new ObservableCollection<Message>();
                 }
                 else
                     AutoSendMessageList = item;
@@ -1117,9 +1120,9 @@ namespace BatteryArraySimulator.ViewModel
                                                                       }
                                                                   }
 
-                                                                  // The whole list is cleared, including any frames
-                                                                  // added after the snapshot was taken.
-                                                                  AdvCanVm.Channel1.SendMessageList.Clear();
+                                                                  // Only the sent frames are removed; frames added
+                                                                  // after the snapshot was taken stay queued.
+                                                                  AdvCanVm.Channel1.SendMessageList.RemoveRange(0, can.Length);
                                                               });
             }
 
@@ -1295,8 +1298,9 @@ namespace BatteryArraySimulator.ViewModel
                     UsbCanVm.Channel2.SendMessageList.Add(canObj);
 
             }
-            catch
+            catch (Exception e)
             {
+                MessageBox.Show("Failed to send " + arrayMsg.DisplayedMessageName + "! " + e.Message, "Error:", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
         

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using BatteryArraySimulator.Interface;
 using BatteryArraySimulator.Service;
@@ -37,12 +38,23 @@ namespace BatteryArraySimulator.Tests
         }
 
         [Fact]
-        public void MainDataServiceLoadsTheConfiguredMessages()
+        public void MainDataServiceLoadsTheConfiguredMessagesOrHandsOnTheFailure()
         {
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             IMainDataService dataService = new MainDataService();
             ObservableCollection<ArrayMessageViewModel> arrayMessages = null;
             ObservableCollection<Message> autoSendMessages = null;
+            Exception arrayError = null, autoSendError = null;
+
+            // A working directory without Configuration\ArrayMessages.xml.
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            dataService.GetArrayMessageList((item, error) => { arrayMessages = item; arrayError = error; });
+            dataService.GetAutoSendMessageList((item, error) => { autoSendMessages = item; autoSendError = error; });
+            Assert.Null(arrayMessages);
+            Assert.IsAssignableFrom<IOException>(arrayError);
+            Assert.Null(autoSendMessages);
+            Assert.IsAssignableFrom<IOException>(autoSendError);
+
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
 
             dataService.GetArrayMessageList((item, error) => arrayMessages = item);
             dataService.GetAutoSendMessageList((item, error) => autoSendMessages = item);
@@ -122,6 +134,17 @@ namespace BatteryArraySimulator.Tests
             Assert.Equal(row.CanId, advRow.CanId);
             Assert.Equal(row.RawData, advRow.RawData);
             Assert.Equal(DeviceTypeId.Awc, advRow.SenderDeviceType);
+        }
+
+        [Fact]
+        public void RateThresholdsLeaveTheirAlarmAndWarningNearerZeroThanTheyEnter()
+        {
+            var thresholds = new AlarmWarningThresholdViewModel();
+
+            Assert.True(thresholds.HighChargeRateAlarmExit < thresholds.HighChargeRateAlarmEnter);
+            Assert.True(thresholds.HighChargeRateWarningExit < thresholds.HighChargeRateWarningEnter);
+            Assert.True(thresholds.HighDischargeRateAlarmExit > thresholds.HighDischargeRateAlarmEnter);
+            Assert.True(thresholds.HighDischargeRateWarningExit > thresholds.HighDischargeRateWarningEnter);
         }
 
         [Fact]
