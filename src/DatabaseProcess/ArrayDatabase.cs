@@ -38,7 +38,7 @@ namespace DatabaseProcess
             }
         }
 
-        public void DisonnectDb()
+        public void DisconnectDb()
         {
             if (OleDbConn != null)
             {

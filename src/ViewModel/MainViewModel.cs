@@ -2325,7 +2325,7 @@ namespace BatteryArraySimulator.ViewModel
                     File.Copy(srcFileName, desFileName, true);
                     // The old alarm/warning connection is closed before the connection string is
                     // switched. Clearing OleDbConn makes the next access open the new file.
-                    arrayAweMsgDb.DisonnectDb();
+                    arrayAweMsgDb.DisconnectDb();
                     arrayAweMsgDb.OleDbConn = null;
                     arrayAweMsgDb.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=";
                     arrayAweMsgDb.ConnectionString += desFileName;

@@ -42,14 +42,14 @@ namespace BatteryArraySimulator.Tests
             Assert.True(db.Insert(Sql));
 
             // As CreateNewDbFile switches the alarm/warning file.
-            db.DisonnectDb();
+            db.DisconnectDb();
             db.OleDbConn = null;
             db.ConnectionString = Provider;
             db.ConnectionString += second;
             Assert.True(db.Insert(Sql));
             Assert.True(db.Insert(Sql));
             Assert.False(db.Insert("INSERT INTO Voltage (StrNum) VALUES ('1')"));
-            db.DisonnectDb();
+            db.DisconnectDb();
 
             Assert.Equal(1, ReadAll(first, "Message").Rows.Count);
             Assert.Equal(2, ReadAll(second, "Message").Rows.Count);
