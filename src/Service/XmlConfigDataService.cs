@@ -33,7 +33,7 @@ namespace BatteryArraySimulator.Service
                 // skip.
                 try
                 {
-                    ArrayMessageViewModel arM = new ArrayMessageViewModel()
+                    ArrayMessageViewModel arrayMessageVm = new ArrayMessageViewModel()
                     {
                         MessageName = arrayMessage.Element("MessageName").Value,
                         MessageGroupId = (byte)Enum.Parse(typeof(MessageGroupId), arrayMessage.Element("MessageGroupId").Value, false),
@@ -41,7 +41,7 @@ namespace BatteryArraySimulator.Service
                         DisplayedMessageName = arrayMessage.Element("DisplayedMessageName").Value
                     };
 
-                    arrayMessageList.Add(arM);
+                    arrayMessageList.Add(arrayMessageVm);
                 }
                 catch
                 {

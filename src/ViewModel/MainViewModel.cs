@@ -612,25 +612,25 @@ namespace BatteryArraySimulator.ViewModel
             try
             {
                 string sqlStr = "SELECT * FROM Power ORDER BY ID ASC";
-                DataTable tbl1 = historyDb.Query(sqlStr);
+                DataTable powerTable = historyDb.Query(sqlStr);
 
                 sqlStr = "SELECT * FROM Voltage ORDER BY ID ASC";
-                DataTable tbl2 = historyDb.Query(sqlStr);
+                DataTable voltageTable = historyDb.Query(sqlStr);
 
                 sqlStr = "SELECT * FROM Temperature ORDER BY ID ASC";
-                DataTable tbl3 = historyDb.Query(sqlStr);
+                DataTable temperatureTable = historyDb.Query(sqlStr);
 
                 sqlStr = "SELECT * FROM CurrentX ORDER BY ID ASC";
-                DataTable tbl4 = historyDb.Query(sqlStr);
+                DataTable currentTable = historyDb.Query(sqlStr);
 
                 foreach (var stringVm in BatteryArrayVm.StringList)
                 {
                     foreach (var bpVm in stringVm.PackList)
                     {
-                        bpVm.InitCurrentHistorySegments(tbl4);
-                        bpVm.InitPowerHistorySegments(tbl1);
-                        bpVm.InitTemperatureHistorySegments(tbl3);
-                        bpVm.InitVoltageHistorySegments(tbl2);
+                        bpVm.InitCurrentHistorySegments(currentTable);
+                        bpVm.InitPowerHistorySegments(powerTable);
+                        bpVm.InitTemperatureHistorySegments(temperatureTable);
+                        bpVm.InitVoltageHistorySegments(voltageTable);
                     }
                 }
             }
@@ -870,20 +870,20 @@ namespace BatteryArraySimulator.ViewModel
             {
                 Message? message = MessageInterpreter.GetInterpretedMessage(canObj);
                 if (!message.HasValue) return;
-                Message message1 = message.Value;
+                Message canMessage = message.Value;
                 DisplayCanMessageViewModel displayMessage = null;
                 // Device type 4 frames are shown as sent from the PCS and are the only frames
                 // passed on for processing and acknowledgement.
-                if (message1.DeviceTypeId == 4)
+                if (canMessage.DeviceTypeId == 4)
                 {
                     displayMessage = MessageInterpreter.GetDisplayCanMessageVm(canObj, 1, DeviceTypeId.Pcs, DeviceTypeId.Awc);
-                    ProcessReceivedMessageChannel1(message1);
+                    ProcessReceivedMessageChannel1(canMessage);
 
-                }else if (message1.DeviceTypeId == 2)
+                }else if (canMessage.DeviceTypeId == 2)
                 {
                     // For device type 2, ids defined in RelayMessageId are shown as going to the
                     // I/O board; all others as going to the PCS.
-                    if (Enum.IsDefined(typeof(RelayMessageId), message1.MessageId))
+                    if (Enum.IsDefined(typeof(RelayMessageId), canMessage.MessageId))
                     {
                         displayMessage = MessageInterpreter.GetDisplayCanMessageVm(canObj, 1, DeviceTypeId.Awc, DeviceTypeId.IoBrd);
                     }
@@ -892,7 +892,7 @@ namespace BatteryArraySimulator.ViewModel
                         displayMessage = MessageInterpreter.GetDisplayCanMessageVm(canObj, 1, DeviceTypeId.Awc, DeviceTypeId.Pcs);
                     }
                 }
-                else if (message1.DeviceTypeId == 3)
+                else if (canMessage.DeviceTypeId == 3)
                 {
                     displayMessage = MessageInterpreter.GetDisplayCanMessageVm(canObj, 1, DeviceTypeId.IoBrd, DeviceTypeId.Awc);
                 }
@@ -970,10 +970,10 @@ namespace BatteryArraySimulator.ViewModel
             {
                 Message? message = MessageInterpreter.GetInterpretedMessage(canObj);
                 if (message == null) return;
-                Message message1 = message.Value;
+                Message canMessage = message.Value;
                 // Frames received on channel 2 go through the channel 1 processor. Their
                 // acknowledgements are therefore queued on channel 1.
-                ProcessReceivedMessageChannel1(message1);
+                ProcessReceivedMessageChannel1(canMessage);
 
                 DisplayCanMessageViewModel displayMessage = MessageInterpreter.GetDisplayCanMessageVm(canObj,2, DeviceTypeId.Pcs, DeviceTypeId.Awc);
 
@@ -1096,16 +1096,16 @@ namespace BatteryArraySimulator.ViewModel
                                                                       }
 
                                                                       //Simulate awe processing.
-                                                                      CanObj temcanmsg = new CanObj()
+                                                                      CanObj canObj = new CanObj()
                                                                                              {
                                                                                                  ID = canmsgT.ID,
                                                                                                  DataLen = (byte)canmsgT.DataLen,
                                                                                                  Data =
                                                                                                      new byte[canmsgT.DataLen]
                                                                                              };
-                                                                      Array.Copy(canmsgT.Data, temcanmsg.Data, temcanmsg.DataLen);
+                                                                      Array.Copy(canmsgT.Data, canObj.Data, canObj.DataLen);
                                                                       AlarmWarningMessage? message =
-                                                                          MessageInterpreter.GetStringAlarmMessage(temcanmsg);
+                                                                          MessageInterpreter.GetStringAlarmMessage(canObj);
                                                                       if (message != null)
                                                                       {
                                                                           AlarmWarningMessage awe = (AlarmWarningMessage)message;
