@@ -488,9 +488,9 @@ namespace BatteryArraySimulator.ViewModel
                 var canMessage = new Message(8)
                                      {
                                          DataLength = 8,
-                                         MessageGroupId = 4,
+                                         MessageGroupId = (byte)MessageGroupId.FromArray,
                                          MessageId = 0x06,
-                                         DeviceTypeId = 2,
+                                         DeviceTypeId = (byte)DeviceTypeId.Awc,
                                          StringId = 0,
                                          DeviceId = 0,
                                          RemoteFlag = 0
@@ -701,10 +701,10 @@ namespace BatteryArraySimulator.ViewModel
                                 {
                                     message.DeviceId = 0;
                                 }
-                                else if ((message.MessageId == 0xa6) ||
-                                    (message.MessageId == 0xa2) ||
+                                else if ((message.MessageId == (byte)StringMessageId.CellTemperatures) ||
+                                    (message.MessageId == (byte)StringMessageId.CellVoltages) ||
                                     (message.MessageId == (byte)StringMessageId.CellBalanceState) ||
-                                    (message.MessageId == 0xa0))
+                                    (message.MessageId == (byte)StringMessageId.BpmState))
                                 {
                                     // Only these per-pack queries carry the rotating pack number.
                                     // String-level queries go to device 0.
@@ -793,10 +793,10 @@ namespace BatteryArraySimulator.ViewModel
                                 {
                                     message.DeviceId = 0;
                                 }
-                                else if ((message.MessageId == 0xa6) ||
-                                    (message.MessageId == 0xa2) ||
+                                else if ((message.MessageId == (byte)StringMessageId.CellTemperatures) ||
+                                    (message.MessageId == (byte)StringMessageId.CellVoltages) ||
                                     (message.MessageId == (byte)StringMessageId.CellBalanceState) ||
-                                    (message.MessageId == 0xa0))
+                                    (message.MessageId == (byte)StringMessageId.BpmState))
                                 {
                                     message.DeviceId = queryingBatteryPackNum;
                                 }
@@ -874,12 +874,12 @@ namespace BatteryArraySimulator.ViewModel
                 DisplayCanMessageViewModel displayMessage = null;
                 // Device type 4 frames are shown as sent from the PCS and are the only frames
                 // passed on for processing and acknowledgement.
-                if (canMessage.DeviceTypeId == 4)
+                if (canMessage.DeviceTypeId == (byte)DeviceTypeId.Pcs)
                 {
                     displayMessage = MessageInterpreter.GetDisplayCanMessageVm(canObj, 1, DeviceTypeId.Pcs, DeviceTypeId.Awc);
                     ProcessReceivedMessageChannel1(canMessage);
 
-                }else if (canMessage.DeviceTypeId == 2)
+                }else if (canMessage.DeviceTypeId == (byte)DeviceTypeId.Awc)
                 {
                     // For device type 2, ids defined in RelayMessageId are shown as going to the
                     // I/O board; all others as going to the PCS.
@@ -892,7 +892,7 @@ namespace BatteryArraySimulator.ViewModel
                         displayMessage = MessageInterpreter.GetDisplayCanMessageVm(canObj, 1, DeviceTypeId.Awc, DeviceTypeId.Pcs);
                     }
                 }
-                else if (canMessage.DeviceTypeId == 3)
+                else if (canMessage.DeviceTypeId == (byte)DeviceTypeId.IoBrd)
                 {
                     displayMessage = MessageInterpreter.GetDisplayCanMessageVm(canObj, 1, DeviceTypeId.IoBrd, DeviceTypeId.Awc);
                 }
@@ -1319,18 +1319,18 @@ namespace BatteryArraySimulator.ViewModel
                         {
                             // Groups 0, 1 and 2 from the PCS are only acknowledged. Group 4
                             // carries string/pack data and group 14 carries history segments.
-                            case 0:
+                            case (byte)MessageGroupId.Alarm:
                                 UsbCanVm.Channel1.SendMessageList.Add(GenerateAckMessage(canMessage));
                                 break;
-                            case 1:
-                                UsbCanVm.Channel1.SendMessageList.Add(GenerateAckMessage(canMessage));
-                                break;
-
-                            case 2:
+                            case (byte)MessageGroupId.Warning:
                                 UsbCanVm.Channel1.SendMessageList.Add(GenerateAckMessage(canMessage));
                                 break;
 
-                            case 4:
+                            case (byte)MessageGroupId.Error:
+                                UsbCanVm.Channel1.SendMessageList.Add(GenerateAckMessage(canMessage));
+                                break;
+
+                            case (byte)MessageGroupId.FromArray:
                                 switch (canMessage.MessageId)
                                 {
                                     case (byte)StringMessageId.TargetValues:
@@ -1349,13 +1349,13 @@ namespace BatteryArraySimulator.ViewModel
                                         ProcessPackTempMessage(canMessage);
                                         break;
 
-                                    case 0xa2:
+                                    case (byte)StringMessageId.CellVoltages:
                                     case 0xa3:
                                     case 0xa4:
                                         ProcessBpCellVoltageMessage(canMessage);
                                         break;
 
-                                    case 0xa6:
+                                    case (byte)StringMessageId.CellTemperatures:
                                     case 0xa7:
                                     case 0xa8:
                                         ProcessBpCellTempMessage(canMessage);
@@ -1399,7 +1399,7 @@ namespace BatteryArraySimulator.ViewModel
                                 }//switch ends.
                                 break;
 
-                            case 14:
+                            case (byte)MessageGroupId.Warranty:
                                 switch (canMessage.MessageId)
                                 {
                                     case (byte) WarrantyMessageId.WarrantyDataQueryResult:
@@ -1496,13 +1496,13 @@ namespace BatteryArraySimulator.ViewModel
                     value;
 
                 BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].Warranty.DeliveryYear =
-                    (byte?)canMessage.Data[4];
+                    canMessage.Data[4];
                 BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].Warranty.DeliveryMonth =
-                    (byte?)canMessage.Data[5];
+                    canMessage.Data[5];
                 BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].Warranty.DeliveryDay =
-                    (byte?)canMessage.Data[6];
+                    canMessage.Data[6];
                 BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].Warranty.IsWarrantyVoided =
-                    (bool?)(canMessage.Data[7] == 0xff);
+                    (canMessage.Data[7] == 0xff);
             }
         }
 
@@ -1539,9 +1539,9 @@ namespace BatteryArraySimulator.ViewModel
                         break;
                 }
 
-                BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].AlarmAmount = (ushort?)canMessage.Data[1];
-                BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].WarningAmount = (ushort?)canMessage.Data[2];
-                BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].ErrorAmount = (ushort?)canMessage.Data[3];
+                BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].AlarmAmount = canMessage.Data[1];
+                BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].WarningAmount = canMessage.Data[2];
+                BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].ErrorAmount = canMessage.Data[3];
             }
         }
 
@@ -1562,7 +1562,7 @@ namespace BatteryArraySimulator.ViewModel
                     // Three frames carry the 12 cells of one pack, four cells each, two bytes per
                     // cell, big-endian. The message id picks the block. For example, 0xa3 fills
                     // cells (0xa3 - 0xa2) * 4 = 4 to 7, and 0xa4 fills cells 8 to 11.
-                    BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].CellList[(canMessage.MessageId - 0xa2) * 4 + i]
+                    BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].CellList[(canMessage.MessageId - (byte)StringMessageId.CellVoltages) * 4 + i]
                         .Voltage = (ushort?)(canMessage.Data[i * 2] * 256 + canMessage.Data[i * 2 + 1]);
                 }
             }
@@ -1591,7 +1591,7 @@ namespace BatteryArraySimulator.ViewModel
                     // Same layout as the voltage frames, offset from 0xa6. For example, 0xa8 fills
                     // cells 8 to 11. The cast to short makes the value signed, so bytes 0xFF 0xF6
                     // give -10.
-                    BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].CellList[(canMessage.MessageId - 0xa6) * 4 + i]
+                    BatteryArrayVm.StringList[canMessage.StringId - 1].PackList[canMessage.DeviceId - 1].CellList[(canMessage.MessageId - (byte)StringMessageId.CellTemperatures) * 4 + i]
                         .Temperature = (short?)(canMessage.Data[i * 2] * 256 + canMessage.Data[i * 2 + 1]);
                 }
             }
@@ -1662,7 +1662,7 @@ namespace BatteryArraySimulator.ViewModel
                 (ushort?)(canMessage.Data[7] + canMessage.Data[6] * 256);
 
             //To write HLA to DB.
-            if (globalSettingVm.IsSavingCellValues && (canMessage.MessageId == 0x52))
+            if (globalSettingVm.IsSavingCellValues && (canMessage.MessageId == (byte)StringMessageId.StringVoltage))
             {
                 // HLA rows are written only when the id equals 0x52 and cell-value saving is on.
                 // This rotates its own file after 20000 rows.
@@ -1688,7 +1688,7 @@ namespace BatteryArraySimulator.ViewModel
 
 
             //To write HLA to DB.
-            if (globalSettingVm.IsSavingCellValues && (canMessage.MessageId == 0x53))
+            if (globalSettingVm.IsSavingCellValues && (canMessage.MessageId == (byte)StringMessageId.StringTemperature))
             {
                 // Temperature HLA rows share the HLA file and counter with voltage HLA rows.
                 SaveStringTemperatureHla(canMessage);
@@ -1710,11 +1710,11 @@ namespace BatteryArraySimulator.ViewModel
         {
             // The raw bytes are cast to the enums unchecked, so an undefined byte gives an unnamed
             // enum value.
-            BatteryArrayVm.StringList[canMessage.StringId - 1].BatteryStringState = (StringState)(int)canMessage.Data[0];
-            BatteryArrayVm.StringList[canMessage.StringId - 1].BatteryStringMode = (StringMode)(int)canMessage.Data[1];
-            BatteryArrayVm.StringList[canMessage.StringId - 1].AlarmAmount = (ushort?)canMessage.Data[2];
-            BatteryArrayVm.StringList[canMessage.StringId - 1].WarningAmount = (ushort?)canMessage.Data[3];
-            BatteryArrayVm.StringList[canMessage.StringId - 1].ErrorAmount = (ushort?)canMessage.Data[4];
+            BatteryArrayVm.StringList[canMessage.StringId - 1].BatteryStringState = (StringState)canMessage.Data[0];
+            BatteryArrayVm.StringList[canMessage.StringId - 1].BatteryStringMode = (StringMode)canMessage.Data[1];
+            BatteryArrayVm.StringList[canMessage.StringId - 1].AlarmAmount = canMessage.Data[2];
+            BatteryArrayVm.StringList[canMessage.StringId - 1].WarningAmount = canMessage.Data[3];
+            BatteryArrayVm.StringList[canMessage.StringId - 1].ErrorAmount = canMessage.Data[4];
         }
 
         private Message GenerateSetTargetVoltageMessage()
@@ -1723,9 +1723,9 @@ namespace BatteryArraySimulator.ViewModel
             var msg = new Message(8)
                           {
                               DataLength = 0x08,
-                              MessageGroupId = 0x04,
+                              MessageGroupId = (byte)MessageGroupId.FromArray,
                               MessageId = (byte) StringMessageId.TargetValues,
-                              DeviceTypeId = 0x02,
+                              DeviceTypeId = (byte)DeviceTypeId.Awc,
                               StringId = 0,
                               DeviceId = 0,
                               RemoteFlag = 0
@@ -1753,9 +1753,9 @@ namespace BatteryArraySimulator.ViewModel
             var msg = new Message(1)
             {
                 DataLength = 0x01,
-                MessageGroupId = 0x04,
-                MessageId = (byte)7,
-                DeviceTypeId = 0x02,
+                MessageGroupId = (byte)MessageGroupId.FromArray,
+                MessageId = 7,
+                DeviceTypeId = (byte)DeviceTypeId.Awc,
                 StringId = 0,
                 DeviceId = 0,
                 RemoteFlag = 0
@@ -1777,7 +1777,7 @@ namespace BatteryArraySimulator.ViewModel
             {
                 message.Data[1] = (byte)AckCode.FailedToExecute;
             }
-            message.DeviceTypeId = (byte) 0x02;
+            message.DeviceTypeId = (byte)DeviceTypeId.Awc;
             CanObj canObj = MessageInterpreter.GetRawMessage(message);
             return canObj;
         }
