@@ -42,7 +42,7 @@ namespace BatteryArraySimulator.ViewModel
         private byte? deliveryYear;
         private byte? deliveryMonth;
         private byte? deliveryDay;
-        private int warrantyVoid;
+        private int warrantyVoided;
 
         public UInt32 WarrantyTrackerValue
         {
@@ -138,13 +138,13 @@ namespace BatteryArraySimulator.ViewModel
         /// </summary>
         public int WarrantyVoided
         {
-            get { return warrantyVoid; }
+            get { return warrantyVoided; }
             set
             {
                 // Equal values return early, so repeated writes of the same count raise no
                 // notification.
-                if (warrantyVoid == value) { return; }
-                warrantyVoid = value;
+                if (warrantyVoided == value) { return; }
+                warrantyVoided = value;
                 RaisePropertyChanged(WarrantyVoidedPropertyName);
             }
         }
